@@ -1,0 +1,9 @@
+namespace CrashUploader.Base
+{
+    public interface IDumpSender
+    {
+        void Initialize(ICrashUploader crashUploader);
+
+        bool SendDump(string dumpFilePath);
+    }
+}

@@ -1,0 +1,9 @@
+namespace CrashUploader.Base
+{
+    public interface ISymbolSender
+    {
+        void Initialize(ICrashUploader crashUploader);
+
+        bool SendSymbols();
+    }
+}
