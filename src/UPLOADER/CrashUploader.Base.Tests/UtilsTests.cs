@@ -29,6 +29,7 @@ namespace CrashUploader.Base.Tests
         {
             Assert.True(Utils.IsLocalPath(@"C:\crashes\dump.dmp"));
             Assert.False(Utils.IsNetworkPath(@"C:\crashes\dump.dmp"));
+            Assert.False(Utils.IsInternetPath(@"C:\crashes\dump.dmp"));
 
             Assert.True(Utils.IsNetworkPath(@"\\server\share"));
             Assert.False(Utils.IsLocalPath(@"\\server\share"));
@@ -37,6 +38,7 @@ namespace CrashUploader.Base.Tests
             Assert.True(Utils.IsInternetPath("http://dumps.example.com/upload"));
             Assert.False(Utils.IsLocalPath("http://dumps.example.com/upload"));
             Assert.False(Utils.IsNetworkPath("http://dumps.example.com/upload"));
+            Assert.False(Utils.IsInternetPath("http://not a host"));
 
             Assert.False(Utils.IsLocalPath("dumps"));
             Assert.False(Utils.IsNetworkPath("dumps"));
