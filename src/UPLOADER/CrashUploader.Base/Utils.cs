@@ -86,8 +86,7 @@ namespace CrashUploader.Base
             foreach (var item in files)
             {
                 FileInfo fi = new FileInfo(item);
-                var filesize = fi.Length;
-                total += filesize;
+                total += fi.Length;
             }
 
             if (total > 10L * 1024 * 1024 * 1024)
